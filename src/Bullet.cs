@@ -27,7 +27,6 @@ public class Bullet : MonoBehaviour
         message = FindObjectOfType<MessagesForGamer>();
         ducks = FindObjectOfType<Ducks>();
         bulletManager = FindObjectOfType<BulletManager>();
-        ChangeUpdates(updates);
         AudioManager.Instance.PlaySFX("PlayerAttack");
         transform.localScale = new Vector3(bulletScale.x, bulletScale.y, 1f);
 
@@ -36,8 +35,9 @@ public class Bullet : MonoBehaviour
 
         rb = GetComponent<Rigidbody2D>();
         rb.velocity = transform.right * bulletSpeed;
-        // Damage comes from BulletManager, whatever the Inspector value.
+        // Damage comes from BulletManager, whatever the Inspector value, plus the stored levels.
         damage = bulletManager.damage;
+        ChangeUpdates(updates);
         // The bullet expires after destroyTime even if it never hits anything.
         Destroy(gameObject, destroyTime);
     }

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BulletManager : MonoBehaviour
+{
+    public float damage = 1f;
+}

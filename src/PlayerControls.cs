@@ -1,0 +1,16 @@
+using UnityEngine.InputSystem;
+
+public class PlayerControls
+{
+    public MovementActions Movement { get; } = new MovementActions();
+
+    public void Enable()
+    {
+        Movement.Move.Enable();
+    }
+
+    public class MovementActions
+    {
+        public InputAction Move { get; } = new InputAction();
+    }
+}
