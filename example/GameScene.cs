@@ -31,48 +31,41 @@ public class GameScene
         virtualCamera.AddComponent<CinemachineVirtualCamera>();
         virtualCamera.AddComponent<CinemachineBasicMultiChannelPerlin>();
         virtualCamera.AddComponent<CinemachineShake>();
-
-        GameObject groundBox = Body("Ground", 13.4f, 10f, false);
+        GameObject groundBox = Box("Ground", 0f, 0f, 13.4f, 10f);
         groundBox.layer = GroundLayer;
         groundBox.GetComponent<BoxCollider2D>().isTrigger = true;
-        Body("Wall", 1f, 12f, false).transform.localPosition = new Vector3(-7.2f, 0f, 0f);
-        Body("Wall", 1f, 12f, false).transform.localPosition = new Vector3(7.2f, 0f, 0f);
-        Body("Wall", 15.4f, 1f, false).transform.localPosition = new Vector3(0f, 5.5f, 0f);
-        Body("Wall", 15.4f, 1f, false).transform.localPosition = new Vector3(0f, -5.5f, 0f);
+        Box("Wall", -7.2f, 0f, 1f, 12f);
+        Box("Wall", 7.2f, 0f, 1f, 12f);
+        Box("Wall", 0f, 5.5f, 15.4f, 1f);
+        Box("Wall", 0f, -5.5f, 15.4f, 1f);
 
         Set(Ui("Health").AddComponent<Health>(), "health", 10);
         Ui("Timer").AddComponent<Timer>();
         Ui("MessagesForGamer").AddComponent<MessagesForGamer>();
         new GameObject("Ducks").AddComponent<Ducks>().foodCount = 40;
         new GameObject("BulletManager").AddComponent<BulletManager>().damage = 1f;
-        GameObject audioManager = new GameObject("AudioManager");
-        audioManager.AddComponent<AudioSource>();
-        Sound attack = new Sound { name = "PlayerAttack", clip = new AudioClip { name = "PlayerAttack" } };
-        Set(audioManager.AddComponent<AudioManager>(), "sounds", new[] { attack });
+        AudioManager audioManager = new GameObject("AudioManager").AddComponent<AudioManager>();
+        audioManager.gameObject.AddComponent<AudioSource>();
+        Set(audioManager, "sounds", new[] { new Sound { name = "PlayerAttack", clip = new AudioClip { name = "PlayerAttack" } } });
 
-        scene.bulletPrefab = Body("Bullet", 0.2f, 0.2f, true);
+        scene.bulletPrefab = Body("Bullet", 0.2f);
         Bullet bullet = scene.bulletPrefab.AddComponent<Bullet>();
         bullet.canBounce = true;
         Set(bullet, "maxUpdates", 3);
-        StandIn.Prefab(scene.bulletPrefab);
-
-        scene.enemyPrefab = Body("Enemy", 0.6f, 0.6f, true);
+        scene.enemyPrefab = Body("Enemy", 0.6f);
         scene.enemyPrefab.tag = "Enemy";
         scene.enemyPrefab.AddComponent<Enemy>();
         EnemyFollow follow = scene.enemyPrefab.AddComponent<EnemyFollow>();
         Set(follow, "walkableLayer", ground);
         Set(follow, "stoppingDistance", 0.5f);
-        StandIn.Prefab(scene.enemyPrefab);
-
         GameObject hand = new GameObject("Hand");
         hand.AddComponent<Hand>();
-        Weapon2 handWeapon = hand.AddComponent<Weapon2>();
-        handWeapon.bulletPrefab = scene.bulletPrefab;
-        handWeapon.fireRate = 0.4f;
-        handWeapon.firePoint = Child(hand, "HandFirePoint", 0.6f, 0f).transform;
+        Arm(hand.AddComponent<Weapon2>(), scene.bulletPrefab, 0.4f, 0.6f);
+        StandIn.Prefab(scene.bulletPrefab);
+        StandIn.Prefab(scene.enemyPrefab);
         StandIn.Prefab(hand);
 
-        scene.player = Body("Player", 0.5f, 0.5f, true);
+        scene.player = Body("Player", 0.5f);
         scene.player.tag = "Player";
         scene.player.AddComponent<Animator>();
         Set(scene.player.AddComponent<Player>(), "health", 10f);
@@ -91,22 +84,13 @@ public class GameScene
         scene.handAdder.parentTransform = scene.player.transform;
         scene.handAdder.spawnPosition = new Vector3(0f, 1f, 0f);
         Set(scene.handAdder, "maxUpdates", 2);
-
-        Weapon weapon = Child(scene.player, "Weapon", 0.3f, -0.1f).AddComponent<Weapon>();
-        weapon.bulletPrefab = scene.bulletPrefab;
-        weapon.fireRate = 0.25f;
+        Weapon weapon = Arm(Child(scene.player, "Weapon", 0.3f, -0.1f).AddComponent<Weapon>(), scene.bulletPrefab, 0.25f, 0.8f);
         Set(weapon, "xPos", 0.3f);
         Set(weapon, "yPos", 0.1f);
-        GameObject firePoint = Child(weapon.gameObject, "FirePoint", 0.8f, 0f);
-        firePoint.AddComponent<FirePoint>();
-        firePoint.AddComponent<Animator>();
-        weapon.firePoint = firePoint.transform;
-
-        scene.rage = Child(scene.player, "Rage", 0f, -0.5f).AddComponent<Weapon2>();
+        weapon.firePoint.gameObject.AddComponent<FirePoint>();
+        weapon.firePoint.gameObject.AddComponent<Animator>();
+        scene.rage = Arm(Child(scene.player, "Rage", 0f, -0.5f).AddComponent<Weapon2>(), scene.bulletPrefab, 0.3f, 0.5f);
         scene.rage.gameObject.AddComponent<EatFunc>();
-        scene.rage.bulletPrefab = scene.bulletPrefab;
-        scene.rage.fireRate = 0.3f;
-        scene.rage.firePoint = Child(scene.rage.gameObject, "RageFirePoint", 0.5f, 0f).transform;
         Set(scene.rage, "maxUpdates", 2);
 
         EnemySpawner spawner = new GameObject("EnemySpawner").AddComponent<EnemySpawner>();
@@ -124,15 +108,15 @@ public class GameScene
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         string command = words.FirstOrDefault();
+        int mouse = Array.IndexOf(words, "mouse");
+        if (mouse > 0)
+        {
+            Input.mousePosition = new Vector3(float.Parse(words[mouse + 1]), float.Parse(words[mouse + 2]), 0f);
+        }
         if (int.TryParse(command, out int frames))
         {
             Input.heldKeys = string.Concat(words.Where(word => word is "w" or "a" or "s" or "d"));
             Input.mouseHeld = words.Contains("fire");
-            int mouse = Array.IndexOf(words, "mouse");
-            if (mouse > 0)
-            {
-                Input.mousePosition = new Vector3(float.Parse(words[mouse + 1]), float.Parse(words[mouse + 2]), 0f);
-            }
             for (int i = 0; i < frames && SceneManager.requestedScene < 0; i++)
             {
                 StandIn.Frame();
@@ -164,15 +148,19 @@ public class GameScene
             + $" hands={Count<Hand>()} rage={rage.fireRate:F2} message=\"{TextOf<MessagesForGamer>()}\"";
     }
 
-    private static GameObject Body(string name, float width, float height, bool withRigidbody)
+    private static GameObject Box(string name, float x, float y, float width, float height)
     {
-        GameObject body = new GameObject(name);
-        body.AddComponent<BoxCollider2D>().size = new Vector2(width, height);
-        if (withRigidbody)
-        {
-            body.AddComponent<Rigidbody2D>();
-            body.AddComponent<SpriteRenderer>();
-        }
+        GameObject box = new GameObject(name);
+        box.transform.localPosition = new Vector3(x, y, 0f);
+        box.AddComponent<BoxCollider2D>().size = new Vector2(width, height);
+        return box;
+    }
+
+    private static GameObject Body(string name, float size)
+    {
+        GameObject body = Box(name, 0f, 0f, size, size);
+        body.AddComponent<Rigidbody2D>();
+        body.AddComponent<SpriteRenderer>();
         return body;
     }
 
@@ -191,13 +179,15 @@ public class GameScene
         return child;
     }
 
-    private static int Count<T>() where T : Object
+    private static T Arm<T>(T weapon, GameObject bulletPrefab, float fireRate, float reach) where T : MonoBehaviour
     {
-        return Object.FindObjectsOfType<T>().Length;
+        Set(weapon, "bulletPrefab", bulletPrefab);
+        Set(weapon, "fireRate", fireRate);
+        Set(weapon, "firePoint", Child(weapon.gameObject, "FirePoint", reach, 0f).transform);
+        return weapon;
     }
 
-    private static string TextOf<T>() where T : Component
-    {
-        return Object.FindObjectOfType<T>().GetComponent<Text>().text;
-    }
+    private static int Count<T>() where T : Object => Object.FindObjectsOfType<T>().Length;
+
+    private static string TextOf<T>() where T : Component => Object.FindObjectOfType<T>().GetComponent<Text>().text;
 }

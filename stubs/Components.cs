@@ -28,10 +28,7 @@ namespace UnityEngine
             return transform.position + offset;
         }
 
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            return ScreenToWorldPoint(new Vector3(position.x * Width, position.y * Height, position.z));
-        }
+        public Vector3 ViewportToWorldPoint(Vector3 position) => ScreenToWorldPoint(new Vector3(position.x * Width, position.y * Height, position.z));
     }
 
     public class Animator : Component
@@ -39,20 +36,11 @@ namespace UnityEngine
         public string lastTrigger;
         private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
-        public void SetFloat(string name, float value)
-        {
-            floats[name] = value;
-        }
+        public void SetFloat(string name, float value) => floats[name] = value;
 
-        public float GetFloat(string name)
-        {
-            return floats.TryGetValue(name, out float value) ? value : 0f;
-        }
+        public float GetFloat(string name) => floats.TryGetValue(name, out float value) ? value : 0f;
 
-        public void SetTrigger(string name)
-        {
-            lastTrigger = name;
-        }
+        public void SetTrigger(string name) => lastTrigger = name;
     }
 
     public class SpriteRenderer : Component
@@ -69,10 +57,7 @@ namespace UnityEngine
     {
         public readonly List<AudioClip> played = new List<AudioClip>();
 
-        public void PlayOneShot(AudioClip clip)
-        {
-            played.Add(clip);
-        }
+        public void PlayOneShot(AudioClip clip) => played.Add(clip);
     }
 }
 
@@ -90,10 +75,7 @@ namespace UnityEngine.SceneManagement
     {
         public static int requestedScene = -1;
 
-        public static void LoadSceneAsync(int sceneBuildIndex)
-        {
-            requestedScene = sceneBuildIndex;
-        }
+        public static void LoadSceneAsync(int sceneBuildIndex) => requestedScene = sceneBuildIndex;
     }
 }
 
@@ -103,10 +85,7 @@ namespace UnityEngine.InputSystem
     {
         private bool enabled;
 
-        public void Enable()
-        {
-            enabled = true;
-        }
+        public void Enable() => enabled = true;
 
         public TValue ReadValue<TValue>() where TValue : struct
         {

@@ -1,145 +1,133 @@
 // Plain stand-in for Unity's 2D physics written for this project, not Unity's code: bodies move by
 // velocity or MovePosition, axis-aligned boxes report the overlaps that begin, rays hit boxes.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public enum RigidbodyType2D
 {
-    public enum RigidbodyType2D
+    Dynamic,
+    Kinematic,
+    Static
+}
+
+public class Rigidbody2D : Component
+{
+    public Vector2 velocity;
+    public RigidbodyType2D bodyType;
+    private Vector2? target;
+
+    public Vector2 position
     {
-        Dynamic,
-        Kinematic,
-        Static
+        get => transform.position;
+        set => transform.position = value;
     }
 
-    public class Rigidbody2D : Component
-    {
-        public Vector2 velocity;
-        public RigidbodyType2D bodyType;
-        private Vector2? target;
+    public void MovePosition(Vector2 position) => target = position;
 
-        public Vector2 position
+    internal void Step()
+    {
+        position = target ?? position + velocity * Time.fixedDeltaTime;
+        target = null;
+    }
+}
+
+public class Collider2D : Component
+{
+    public bool isTrigger;
+}
+
+public class BoxCollider2D : Collider2D
+{
+    public Vector2 size = new Vector2(1f, 1f);
+}
+
+public struct ContactPoint2D
+{
+    public Vector2 normal;
+}
+
+public class Collision2D
+{
+    public GameObject gameObject;
+    public ContactPoint2D[] contacts;
+}
+
+public struct RaycastHit2D
+{
+    public Collider2D collider;
+}
+
+public static class Physics2D
+{
+    internal static readonly HashSet<(BoxCollider2D, BoxCollider2D)> touching = new HashSet<(BoxCollider2D, BoxCollider2D)>();
+
+    public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
+    {
+        RaycastHit2D hit = new RaycastHit2D();
+        float nearest = float.MaxValue;
+        Vector2 d = direction.normalized;
+        foreach (BoxCollider2D box in StandIn.Components().OfType<BoxCollider2D>())
         {
-            get => transform.position;
-            set => transform.position = value;
-        }
-
-        public void MovePosition(Vector2 position)
-        {
-            target = position;
-        }
-
-        internal void Step()
-        {
-            position = target ?? position + velocity * Time.fixedDeltaTime;
-            target = null;
-        }
-    }
-
-    public class Collider2D : Component
-    {
-        public bool isTrigger;
-    }
-
-    public class BoxCollider2D : Collider2D
-    {
-        public Vector2 size = new Vector2(1f, 1f);
-    }
-
-    public struct ContactPoint2D
-    {
-        public Vector2 normal;
-    }
-
-    public class Collision2D
-    {
-        public GameObject gameObject;
-        public ContactPoint2D[] contacts;
-    }
-
-    public struct RaycastHit2D
-    {
-        public Collider2D collider;
-    }
-
-    public static class Physics2D
-    {
-        internal static readonly HashSet<(BoxCollider2D, BoxCollider2D)> touching = new HashSet<(BoxCollider2D, BoxCollider2D)>();
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
-        {
-            RaycastHit2D hit = new RaycastHit2D();
-            float nearest = float.MaxValue;
-            Vector2 d = direction.normalized;
-            foreach (BoxCollider2D box in StandIn.Components().OfType<BoxCollider2D>())
+            Vector2 centre = box.transform.position;
+            float enter = 0f;
+            float exit = distance;
+            if ((layerMask & (1 << box.gameObject.layer)) != 0
+                && Slab(origin.x - centre.x, d.x, box.size.x / 2f, ref enter, ref exit)
+                && Slab(origin.y - centre.y, d.y, box.size.y / 2f, ref enter, ref exit)
+                && enter < nearest)
             {
-                Vector2 centre = box.transform.position;
-                float enter = 0f;
-                float exit = distance;
-                if ((layerMask & (1 << box.gameObject.layer)) != 0
-                    && Slab(origin.x - centre.x, d.x, box.size.x / 2f, ref enter, ref exit)
-                    && Slab(origin.y - centre.y, d.y, box.size.y / 2f, ref enter, ref exit)
-                    && enter < nearest)
+                nearest = enter;
+                hit.collider = box;
+            }
+        }
+        return hit;
+    }
+
+    internal static void Step()
+    {
+        StandIn.Components().OfType<Rigidbody2D>().ToList().ForEach(body => body.Step());
+        List<BoxCollider2D> boxes = StandIn.Components().OfType<BoxCollider2D>().Where(box => !box.isTrigger).ToList();
+        HashSet<(BoxCollider2D, BoxCollider2D)> before = new HashSet<(BoxCollider2D, BoxCollider2D)>(touching);
+        touching.Clear();
+        for (int i = 0; i < boxes.Count; i++)
+        {
+            for (int j = i + 1; j < boxes.Count; j++)
+            {
+                BoxCollider2D a = boxes[i];
+                BoxCollider2D b = boxes[j];
+                Vector2 gap = b.transform.position - a.transform.position;
+                float overlapX = (a.size.x + b.size.x) / 2f - Math.Abs(gap.x);
+                float overlapY = (a.size.y + b.size.y) / 2f - Math.Abs(gap.y);
+                if (overlapX > 0f && overlapY > 0f && (a.GetComponent<Rigidbody2D>() != null || b.GetComponent<Rigidbody2D>() != null)
+                    && touching.Add((a, b)) && !before.Contains((a, b)))
                 {
-                    nearest = enter;
-                    hit.collider = box;
+                    Vector2 normal = overlapX < overlapY ? new Vector2(-Math.Sign(gap.x), 0f) : new Vector2(0f, -Math.Sign(gap.y));
+                    Collide(a, b, normal);
+                    Collide(b, a, normal * -1f);
                 }
             }
-            return hit;
         }
+    }
 
-        internal static void Step()
-        {
-            StandIn.Components().OfType<Rigidbody2D>().ToList().ForEach(body => body.Step());
-            List<BoxCollider2D> boxes = StandIn.Components().OfType<BoxCollider2D>().Where(box => !box.isTrigger).ToList();
-            List<(BoxCollider2D, BoxCollider2D, Vector2)> entered = new List<(BoxCollider2D, BoxCollider2D, Vector2)>();
-            HashSet<(BoxCollider2D, BoxCollider2D)> now = new HashSet<(BoxCollider2D, BoxCollider2D)>();
-            for (int i = 0; i < boxes.Count; i++)
-            {
-                for (int j = i + 1; j < boxes.Count; j++)
-                {
-                    BoxCollider2D a = boxes[i];
-                    BoxCollider2D b = boxes[j];
-                    Vector2 gap = b.transform.position - a.transform.position;
-                    float overlapX = (a.size.x + b.size.x) / 2f - System.Math.Abs(gap.x);
-                    float overlapY = (a.size.y + b.size.y) / 2f - System.Math.Abs(gap.y);
-                    if (overlapX <= 0f || overlapY <= 0f || (a.GetComponent<Rigidbody2D>() == null && b.GetComponent<Rigidbody2D>() == null))
-                    {
-                        continue;
-                    }
-                    now.Add((a, b));
-                    if (!touching.Contains((a, b)))
-                    {
-                        entered.Add((a, b, overlapX < overlapY ? new Vector2(gap.x > 0f ? -1f : 1f, 0f) : new Vector2(0f, gap.y > 0f ? -1f : 1f)));
-                    }
-                }
-            }
-            touching.Clear();
-            touching.UnionWith(now);
-            foreach ((BoxCollider2D a, BoxCollider2D b, Vector2 normal) in entered)
-            {
-                Collide(a, b, normal);
-                Collide(b, a, normal * -1f);
-            }
-        }
+    private static void Collide(BoxCollider2D self, BoxCollider2D other, Vector2 normal)
+    {
+        Collision2D collision = new Collision2D { gameObject = other.gameObject, contacts = new[] { new ContactPoint2D { normal = normal } } };
+        self.gameObject.components.ToList().ForEach(c => StandIn.Send(c, "OnCollisionEnter2D", collision));
+    }
 
-        private static void Collide(BoxCollider2D self, BoxCollider2D other, Vector2 normal)
+    private static bool Slab(float start, float direction, float half, ref float enter, ref float exit)
+    {
+        if (direction == 0f)
         {
-            Collision2D collision = new Collision2D { gameObject = other.gameObject, contacts = new[] { new ContactPoint2D { normal = normal } } };
-            self.gameObject.components.ToList().ForEach(c => StandIn.Send(c, "OnCollisionEnter2D", collision));
+            return start >= -half && start <= half;
         }
-
-        private static bool Slab(float start, float direction, float half, ref float enter, ref float exit)
-        {
-            if (direction == 0f)
-            {
-                return start >= -half && start <= half;
-            }
-            float first = (-half - start) / direction;
-            float second = (half - start) / direction;
-            enter = Mathf.Max(enter, System.Math.Min(first, second));
-            exit = System.Math.Min(exit, Mathf.Max(first, second));
-            return enter <= exit;
-        }
+        float first = (-half - start) / direction;
+        float second = (half - start) / direction;
+        enter = Mathf.Max(enter, Math.Min(first, second));
+        exit = Math.Min(exit, Mathf.Max(first, second));
+        return enter <= exit;
     }
 }
