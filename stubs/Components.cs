@@ -34,7 +34,7 @@ namespace UnityEngine
     public class Animator : Component
     {
         public string lastTrigger;
-        private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        private readonly Dictionary<string, float> floats = new();
 
         public void SetFloat(string name, float value) => floats[name] = value;
 
@@ -55,7 +55,7 @@ namespace UnityEngine
 
     public class AudioSource : Component
     {
-        public readonly List<AudioClip> played = new List<AudioClip>();
+        public readonly List<AudioClip> played = new();
 
         public void PlayOneShot(AudioClip clip) => played.Add(clip);
     }

@@ -44,7 +44,7 @@ public class GameObject : Object
 {
     public string tag = "Untagged";
     public int layer;
-    internal readonly List<Component> components = new List<Component>();
+    internal readonly List<Component> components = new();
 
     public GameObject(string name)
     {
@@ -72,7 +72,7 @@ public class GameObject : Object
 
     internal GameObject Copy(Transform parent)
     {
-        Dictionary<Object, Object> copies = new Dictionary<Object, Object>();
+        Dictionary<Object, Object> copies = new();
         GameObject copy = CopyInto(parent, copies);
         foreach (Component component in copies.Values.OfType<MonoBehaviour>())
         {
@@ -132,8 +132,8 @@ public class Transform : Component
 {
     public Vector3 localPosition;
     public Quaternion localRotation = Quaternion.identity;
-    public Vector3 localScale = new Vector3(1f, 1f, 1f);
-    internal readonly List<Transform> children = new List<Transform>();
+    public Vector3 localScale = new(1f, 1f, 1f);
+    internal readonly List<Transform> children = new();
     private Transform parentTransform;
 
     public Transform parent
@@ -220,8 +220,8 @@ public static class Input
 public static class StandIn
 {
     internal static readonly List<GameObject> scene = new List<GameObject>();
-    internal static readonly List<(GameObject target, float time)> destroys = new List<(GameObject, float)>();
-    private static readonly List<(MonoBehaviour owner, IEnumerator routine, float time)> routines = new List<(MonoBehaviour, IEnumerator, float)>();
+    internal static readonly List<(GameObject target, float time)> destroys = new();
+    private static readonly List<(MonoBehaviour owner, IEnumerator routine, float time)> routines = new();
 
     public static void Reset()
     {

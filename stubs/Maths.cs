@@ -10,11 +10,7 @@ public struct Vector2
     public float x;
     public float y;
 
-    public Vector2(float x, float y)
-    {
-        this.x = x;
-        this.y = y;
-    }
+    public Vector2(float x, float y) => (this.x, this.y) = (x, y);
 
     public static Vector2 zero => new Vector2(0f, 0f);
 
@@ -60,12 +56,7 @@ public struct Vector3
     public float y;
     public float z;
 
-    public Vector3(float x, float y, float z)
-    {
-        this.x = x;
-        this.y = y;
-        this.z = z;
-    }
+    public Vector3(float x, float y, float z) => (this.x, this.y, this.z) = (x, y, z);
 
     public Vector3 normalized => this * (1f / Math.Max((float)Math.Sqrt(x * x + y * y + z * z), 1e-5f));
 

@@ -9,8 +9,7 @@ namespace UnityEngine;
 public enum RigidbodyType2D
 {
     Dynamic,
-    Kinematic,
-    Static
+    Kinematic
 }
 
 public class Rigidbody2D : Component
@@ -34,14 +33,10 @@ public class Rigidbody2D : Component
     }
 }
 
-public class Collider2D : Component
+public class BoxCollider2D : Component
 {
+    public Vector2 size = new(1f, 1f);
     public bool isTrigger;
-}
-
-public class BoxCollider2D : Collider2D
-{
-    public Vector2 size = new Vector2(1f, 1f);
 }
 
 public struct ContactPoint2D
@@ -57,16 +52,16 @@ public class Collision2D
 
 public struct RaycastHit2D
 {
-    public Collider2D collider;
+    public BoxCollider2D collider;
 }
 
 public static class Physics2D
 {
-    internal static readonly HashSet<(BoxCollider2D, BoxCollider2D)> touching = new HashSet<(BoxCollider2D, BoxCollider2D)>();
+    internal static readonly HashSet<(BoxCollider2D, BoxCollider2D)> touching = new();
 
     public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
     {
-        RaycastHit2D hit = new RaycastHit2D();
+        RaycastHit2D hit = new();
         float nearest = float.MaxValue;
         Vector2 d = direction.normalized;
         foreach (BoxCollider2D box in StandIn.Components().OfType<BoxCollider2D>())
@@ -90,7 +85,7 @@ public static class Physics2D
     {
         StandIn.Components().OfType<Rigidbody2D>().ToList().ForEach(body => body.Step());
         List<BoxCollider2D> boxes = StandIn.Components().OfType<BoxCollider2D>().Where(box => !box.isTrigger).ToList();
-        HashSet<(BoxCollider2D, BoxCollider2D)> before = new HashSet<(BoxCollider2D, BoxCollider2D)>(touching);
+        HashSet<(BoxCollider2D, BoxCollider2D)> before = new(touching);
         touching.Clear();
         for (int i = 0; i < boxes.Count; i++)
         {
@@ -114,7 +109,7 @@ public static class Physics2D
 
     private static void Collide(BoxCollider2D self, BoxCollider2D other, Vector2 normal)
     {
-        Collision2D collision = new Collision2D { gameObject = other.gameObject, contacts = new[] { new ContactPoint2D { normal = normal } } };
+        Collision2D collision = new() { gameObject = other.gameObject, contacts = new[] { new ContactPoint2D { normal = normal } } };
         self.gameObject.components.ToList().ForEach(c => StandIn.Send(c, "OnCollisionEnter2D", collision));
     }
 
