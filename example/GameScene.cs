@@ -189,5 +189,5 @@ public class GameScene
 
     private static int Count<T>() where T : Object => Object.FindObjectsOfType<T>().Length;
 
-    private static string TextOf<T>() where T : Component => Object.FindObjectOfType<T>().GetComponent<Text>().text;
+    public static string TextOf<T>() where T : Component => Object.FindObjectOfType<T>().GetComponent<Text>().text;
 }
