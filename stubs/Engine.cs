@@ -219,7 +219,7 @@ public static class Input
 
 public static class StandIn
 {
-    internal static readonly List<GameObject> scene = new List<GameObject>();
+    internal static readonly List<GameObject> scene = new();
     internal static readonly List<(GameObject target, float time)> destroys = new();
     private static readonly List<(MonoBehaviour owner, IEnumerator routine, float time)> routines = new();
 
@@ -250,7 +250,7 @@ public static class StandIn
         fresh.ForEach(c => c.awoken = true);
         fresh.ForEach(c => Send(c, "Awake"));
         fresh.ForEach(c => Send(c, "OnEnable"));
-        List<Component> starting = Components().Where(c => !c.started).ToList();
+        List<Component> starting = Components().Where(c => c.awoken && !c.started).ToList();
         starting.ForEach(c => c.started = true);
         starting.ForEach(c => Send(c, "Start"));
         Components().Where(c => c.started).ToList().ForEach(c => Send(c, "FixedUpdate"));
