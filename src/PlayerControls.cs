@@ -9,6 +9,11 @@ public class PlayerControls
         Movement.Move.Enable();
     }
 
+    public void Disable()
+    {
+        Movement.Move.Disable();
+    }
+
     public class MovementActions
     {
         public InputAction Move { get; } = new InputAction();

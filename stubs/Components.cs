@@ -87,6 +87,8 @@ namespace UnityEngine.InputSystem
 
         public void Enable() => enabled = true;
 
+        public void Disable() => enabled = false;
+
         public TValue ReadValue<TValue>() where TValue : struct
         {
             Vector2 keys = new Vector2(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical"));

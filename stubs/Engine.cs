@@ -286,7 +286,7 @@ public static class StandIn
         {
             target.destroyed = true;
             scene.Remove(target);
-            target.components.Where(c => c.awoken).ToList().ForEach(c => Send(c, "OnDestroy"));
+            target.components.Where(c => c.awoken).ToList().ForEach(c => { Send(c, "OnDisable"); Send(c, "OnDestroy"); });
             target.transform.children.ForEach(child => Kill(child.gameObject));
         }
     }

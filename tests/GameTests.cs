@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using Cinemachine;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -20,6 +21,10 @@ public class GameTests
         Assert.InRange(scene.player.transform.position.x, 6.7f, 6.76f);
         scene.Play("1 fire mouse 100 300");
         Assert.Equal("Attack", animator.lastTrigger);
+        PlayerControls controls = (PlayerControls)typeof(PlayerController).GetField("playerControls", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scene.player.GetComponent<PlayerController>());
+        Destroy(scene.player);
+        scene.Play("1 d");
+        Assert.Equal(Vector2.zero, controls.Movement.Move.ReadValue<Vector2>());
     }
 
     [Fact]
