@@ -11,7 +11,7 @@ public class CinemachineShake : MonoBehaviour
     private CinemachineVirtualCamera virtualCamera;
     private float shakeTimer;
     private float shakeTimerTotal;
-    private float startingIntesity;
+    private float startingIntensity;
 
     void Awake()
     {
@@ -27,7 +27,7 @@ public class CinemachineShake : MonoBehaviour
 	{
         CinemachineBasicMultiChannelPerlin cinemachineBasicMultiChannelPerlin=virtualCamera.GetCinemachineComponent<CinemachineBasicMultiChannelPerlin>();
         cinemachineBasicMultiChannelPerlin.m_AmplitudeGain = intensity;
-        startingIntesity = intensity;
+        startingIntensity = intensity;
         shakeTimerTotal = time;
         shakeTimer = time; 
     }
@@ -39,7 +39,7 @@ public class CinemachineShake : MonoBehaviour
             CinemachineBasicMultiChannelPerlin cinemachineBasicMultiChannelPerlin = virtualCamera.GetCinemachineComponent<CinemachineBasicMultiChannelPerlin>();
             // Example: intensity 2, time 1; with 0.5s left the amplitude is 1. Lerp clamps, so an
             // overshoot on the last frame gives 0.
-            cinemachineBasicMultiChannelPerlin.m_AmplitudeGain = Mathf.Lerp(startingIntesity, 0f, 1 - shakeTimer / shakeTimerTotal);
+            cinemachineBasicMultiChannelPerlin.m_AmplitudeGain = Mathf.Lerp(startingIntensity, 0f, 1 - shakeTimer / shakeTimerTotal);
         }
     }
 }
