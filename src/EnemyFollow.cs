@@ -91,7 +91,7 @@ public class EnemyFollow : MonoBehaviour
 
     private void AdjustEnemyFacingDirection()
     {
-        if ((player.position.x < transform.position.x))
+        if (player.position.x < transform.position.x)
         {
             // The sprite art faces left, so it is flipped only when the player is on the right.
             spriteRenderer.flipX = false;

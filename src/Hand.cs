@@ -22,7 +22,6 @@ public class Hand : MonoBehaviour
             transform.localScale = new Vector2(1, -1);
         }
         else
-    
         {
             transform.localPosition = initialLocalPosition;
             transform.localScale = new Vector2(1, 1);
